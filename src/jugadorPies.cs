@@ -262,7 +262,7 @@ public class jugadorPies : MonoBehaviour
     }
     public void quitarBloque(int numBloques, bool conInvincibilidad) {
         if (bloquesPieDerecho.Count > 0 && !invencible) {
-            for (int i = 0; i < numBloques; i++)
+            for (int i = 0; i < numBloques && bloquesPieDerecho.Count > 0; i++)
             {
                 if (bloquesPieDerecho.Count == bloquesPieIzquierdo.Count)
                 {
