@@ -216,7 +216,7 @@ public class Escena
         var camTop = Camara("CamTop", 0);
         dolly = Con<CinemachineDollyCart>(Objeto("Dolly", null, 0, 0, 0, false), d => d.m_Speed = 5);
         var novia = Animador(Objeto("Novia", null, 3.5f, 2.5f, 39));
-        var plataformaPastel = Objeto("PlataformaPastel", null, 3.5f, 2.5f, 36, false);
+        var plataformaPastel = Objeto("PlataformaPastel", null, 3.5f, 2.4f, 36, false);
         Caja(plataformaPastel, -0.5f, 20, 1, 10, false);
 
         // The on-screen controls.
@@ -290,7 +290,7 @@ public class Escena
         Con<ayuditaCrearTrack>(Objeto("AyuditaCrearTrack"), a => { a.director = intermezzo; a.inputy = inputs; });
 
         // The zones at the end of the track, and a TIE fighter low enough that only the detector meets it.
-        foreach (var (tipo, y, alto, z) in new[] { (winLose.Tipo.DeLado, 10f, 40f, 26f), (winLose.Tipo.LoseAbajo, -8.75f, 22.5f, 30f), (winLose.Tipo.Win, 10f, 40f, 31.5f), (winLose.Tipo.WinFin, 10f, 40f, 36f) })
+        foreach (var (tipo, y, alto, z) in new[] { (winLose.Tipo.DeLado, 10f, 40f, 26f), (winLose.Tipo.LoseAbajo, -8.8f, 22.4f, 30f), (winLose.Tipo.Win, 10f, 40f, 31.5f), (winLose.Tipo.WinFin, 10f, 40f, 36f) })
         {
             var zona = Objeto(tipo.ToString(), null, 3.5f, y, z);
             Caja(zona, 0, 20, alto, 1, true);

@@ -80,7 +80,7 @@ namespace UnityEngine
             if (isGrounded)
             {
                 transform.position += new Vector3(0, ground.max.y - min.y, 0);
-                Hit(ground, new Vector3(0, -1, 0));
+                Hit(ground, motion.normalized);
             }
             var side = new Vector3(motion.x, 0, motion.z);
             transform.position += side;
