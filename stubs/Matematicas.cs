@@ -47,7 +47,7 @@ namespace UnityEngine
         static System.Random generator = new System.Random();
         public static void InitState(int seed) => generator = new System.Random(seed);
         // The int overload excludes max; the float one includes it.
-        public static int Range(int min, int max) => max <= min ? min : generator.Next(min, max);
+        public static int Range(int min, int max) => generator.Next(min, max);
         public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
     }
 }

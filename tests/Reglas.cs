@@ -79,18 +79,6 @@ public class Reglas : ConEscena
     }
 
     [Fact]
-    public void SombrerosEscondenElAnclaAlIrseElUltimo()
-    {
-        Poner(Bloque.Tipo.Sombrero);
-        Poner(Bloque.Tipo.Malo);
-        Poner(Bloque.Tipo.Malo);
-        Assert.True(e.pies.sombrero.activeSelf);
-        Poner(Bloque.Tipo.Malo);
-        Assert.False(e.pies.sombrero.activeSelf);
-        Assert.Equal(0, e.pies.getSombreros());
-    }
-
-    [Fact]
     public void PicarANivelCeroNoHaceNada()
     {
         Poner(Bloque.Tipo.Pico);

@@ -201,7 +201,11 @@ public class Trabajos : ConEscena
         Assert.False(malo);
         Poner(Bloque.Tipo.Sombrero);
         Poner(Bloque.Tipo.Malo);
-        Assert.Equal(2, e.pies.getSombreros());
+        Poner(Bloque.Tipo.Malo);
+        Assert.Equal(1, e.pies.getSombreros());
+        Assert.True(e.pies.sombrero.activeSelf);
+        Poner(Bloque.Tipo.Malo);
+        Assert.False(e.pies.sombrero.activeSelf);
         Assert.Single(e.pies.bloquesPieDerecho.Concat(e.pies.bloquesPieIzquierdo));
     }
 

@@ -157,7 +157,6 @@ namespace UnityEngine
             if (worldPositionStays) position = world;
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
