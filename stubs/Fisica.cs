@@ -73,8 +73,9 @@ namespace UnityEngine
         public void Move(Vector3 motion)
         {
             float bottom = min.y;
+            var solids = Engine.Colliders().Where(c => !c.isTrigger && c.gameObject != gameObject).ToList();
             transform.position += new Vector3(0, motion.y, 0);
-            var ground = Solids().Where(c => c.min.x <= Centre.x && Centre.x <= c.max.x && c.min.z <= Centre.z && Centre.z <= c.max.z
+            var ground = solids.Where(c => c.min.x <= Centre.x && Centre.x <= c.max.x && c.min.z <= Centre.z && Centre.z <= c.max.z
                 && c.max.y >= min.y && c.min.y < bottom + height).OrderBy(c => c.max.y).LastOrDefault();
             isGrounded = ground != null;
             if (isGrounded)
@@ -84,16 +85,13 @@ namespace UnityEngine
             }
             var side = new Vector3(motion.x, 0, motion.z);
             transform.position += side;
-            var wall = Solids().FirstOrDefault(c => c.max.y > min.y + stepOffset && Overlaps(c));
+            var wall = solids.FirstOrDefault(c => c.max.y > min.y + stepOffset && Overlaps(c));
             if (wall != null)
             {
                 transform.position -= side;
                 Hit(wall, side.normalized);
             }
         }
-
-        System.Collections.Generic.IEnumerable<Collider> Solids() =>
-            Engine.Colliders().Where(c => !c.isTrigger && c.gameObject != gameObject).ToList();
 
         void Hit(Collider c, Vector3 direction) =>
             gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = c, moveDirection = direction });

@@ -202,6 +202,7 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
         }
 
+        // Start goes once to scripts not yet started; every other message only to started ones.
         static void Send(string message)
         {
             foreach (var o in objects.ToArray())
