@@ -243,7 +243,7 @@ public class Escena
             s.controlador = tercera;
             s.Carlos = carlos;
         });
-        typeof(SimularInput).GetField("uI_Input_Mover", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(simular, uiMover);
+        simular.UI_Input_Mover = uiMover;
 
         intermezzo = Con<PlayableDirector>(Objeto("Intermezzo", null, 0, 0, 0, false));
         pies = Con<jugadorPies>(carlos, j =>

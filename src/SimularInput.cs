@@ -17,7 +17,7 @@ public class SimularInput : MonoBehaviour
     public GameObject UI_Input_Mover
     {
         get => uI_Input_Mover;
-        set => MovimientoLibre(value);
+        set => uI_Input_Mover = value;
 }
 
     /// <summary>
@@ -66,7 +66,8 @@ public class SimularInput : MonoBehaviour
         UI_Input_Mover.SetActive(valor);
         if (valor)
         {
-            // The action map is switched before PlayerInput is enabled on the next line.
+            // PlayerInput is enabled before the action map is switched: a disabled one refuses the switch.
+            playerInput.enabled = valor;
             playerInput.SwitchCurrentActionMap("Player");
         }
         else

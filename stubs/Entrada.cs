@@ -25,7 +25,12 @@ namespace UnityEngine.InputSystem
         public bool neverAutoSwitchControlSchemes;
         public InputActionMap currentActionMap = new InputActionMap { name = "Player" };
 
-        public void SwitchCurrentActionMap(string mapNameOrId) => currentActionMap = new InputActionMap { name = mapNameOrId };
+        // A disabled PlayerInput refuses the switch, as the Input System does.
+        public void SwitchCurrentActionMap(string mapNameOrId)
+        {
+            if (enabled) currentActionMap = new InputActionMap { name = mapNameOrId };
+            else Debug.Log("Cannot switch to actions '" + mapNameOrId + "'; input is not enabled");
+        }
 
         public void SendAction(string action, InputValue value)
         {

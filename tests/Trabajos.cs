@@ -306,6 +306,9 @@ public class Trabajos : ConEscena
         Assert.False(e.bloquePapi.plataformaInvisible.activeSelf || e.entrada.enabled || Visible(e.uiCatalejo) || Visible(e.uiObjetoAccion));
         Assert.Equal("PlayerFin", e.entrada.currentActionMap.name);
         Assert.Equal(0, e.inputs.moveAdicional.y);
+        e.pies.inputy.MovimientoLibre(true);
+        Assert.True(e.entrada.enabled && Visible(e.uiMover));
+        Assert.Equal("Player", e.entrada.currentActionMap.name);
         e.Linea("pantalla reintentar");
         e.Esperar(1);
         Assert.Equal(-13.65f, Carlos.z, 0.01f);
