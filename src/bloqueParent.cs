@@ -91,7 +91,7 @@ public class bloqueParent : MonoBehaviour
             {
                 // The jitter is a fraction of one row spacing, e.g. 20 → between -0.2 and +0.2
                 // rows.
-                float variacionaletoria = Random.Range(-porcentajeVariacionAlineacionAlto/100,porcentajeVariacionAlineacionAlto/100);
+                float variacionAleatoria = Random.Range(-porcentajeVariacionAlineacionAlto/100,porcentajeVariacionAlineacionAlto/100);
                
                 // The integer overload excludes the max, giving 0–99 to match the percentage
                 // limits.
@@ -99,26 +99,26 @@ public class bloqueParent : MonoBehaviour
 
                 if (random >= porcentajeHuecosVacios)
                 {
-                    GameObject segunadoBloque;
+                    GameObject nuevoBloque;
                     if (random < limitePiezasBuenas)
                     {
                         int listaacrear = Random.Range(0, bloquesBuenos.Count);
-                        segunadoBloque = Instantiate(bloquesBuenos[listaacrear], bloquesRandom.transform);
+                        nuevoBloque = Instantiate(bloquesBuenos[listaacrear], bloquesRandom.transform);
                     }
                     else if (random < limitePiezasMalas)
                     {
                         int listaacrear = Random.Range(0, bloquesMalos.Count);
-                        segunadoBloque = Instantiate(bloquesMalos[listaacrear], bloquesRandom.transform);
+                        nuevoBloque = Instantiate(bloquesMalos[listaacrear], bloquesRandom.transform);
 
                     }
                     else
                     {
                         int listaacrear = Random.Range(0, bloquesHerramientas.Count);
-                        segunadoBloque = Instantiate(bloquesHerramientas[listaacrear], bloquesRandom.transform);
+                        nuevoBloque = Instantiate(bloquesHerramientas[listaacrear], bloquesRandom.transform);
                     }
                     // Positions are local to bloquesRandom. X comes from the column, Z from the
                     // row plus jitter, and Y is always 0.
-                    segunadoBloque.transform.localPosition = new Vector3(j * espaciadoAncho, 0, i * espaciadoAlto + variacionaletoria * espaciadoAlto);
+                    nuevoBloque.transform.localPosition = new Vector3(j * espaciadoAncho, 0, i * espaciadoAlto + variacionAleatoria * espaciadoAlto);
 
                 }
             }

@@ -30,9 +30,9 @@ namespace StarterAssets
 			starterAssetsInputs.LookInput(virtualLookDirection);
 		}
 
-		public void VirtualObjetoAccionInput(bool virtualJumpState)
+		public void VirtualObjetoAccionInput(bool virtualObjetoAccionState)
 		{
-			starterAssetsInputs.ObjetoAccionInput(virtualJumpState);
+			starterAssetsInputs.ObjetoAccionInput(virtualObjetoAccionState);
 		}
 
 		public void VirtualCatalejoInput()
